@@ -38,8 +38,8 @@ namespace Example
                         slots[slot].variantIndex = i;
                         slots[slot].Execute();
                         CharacterMaster puppet = CharacterMaster.instancesList[CharacterMaster.instancesList.Count - 1];
-                        Console.WriteLine("    " + slots[slot].skillDef.skillNameToken + " (icon " + slots[slot].skillDef.icon.name + ") summoned "
-                            + puppet.gameObject.name + ", a " + puppet.bodyPrefab.name + " puppet");
+                        Console.WriteLine("    " + slots[slot].skillDef.skillNameToken + " (icon " + slots[slot].skillDef.icon.name + ") summoned the "
+                            + puppet.bodyPrefab.name + " puppet " + puppet.gameObject.name);
                     }
                 }
             }
