@@ -8,8 +8,6 @@ using RoR2;
 using RoR2.Skills;
 using EntityStates;
 using static UnityEngine.Object;
-using static R2API.LoadoutAPI;
-using static R2API.SkillAPI;
 
 namespace MibeTo
 {
